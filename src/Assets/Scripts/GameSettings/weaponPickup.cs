@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class weaponPickup : MonoBehaviour
+{
+    public GunData gun;
+}

@@ -1,0 +1,15 @@
+using System;
+using UnityEngine;
+
+
+[RequireComponent(typeof(AudioClip))]
+public class characterAudioManager : MonoBehaviour
+{
+    [SerializeField]public AudioClip[] footSteps;
+
+    public void playFootStep(AnimationEvent e)
+    {
+        Debug.Log("FOOTSTEP");
+        GetComponent<AudioSource>().PlayOneShot(footSteps[UnityEngine.Random.Range(0, footSteps.Length)]);
+    }
+}
