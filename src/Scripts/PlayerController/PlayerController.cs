@@ -659,6 +659,7 @@ public class PlayerController : NetworkBehaviour
             if (lootList[i].item == loot)
             {
                 lootList[i].count += count;
+                inventory.updateInventory(lootList);
                 return;
             }
         }
