@@ -31,6 +31,7 @@ public class Game
     public GunData m416, scar;
     public PickupItem ammo;
     joystick moveStick;
+    EventSystem events;
     cameraJoystick lookStick;
     readonly Dictionary<string, Button> buttons = new Dictionary<string, Button>();
 
@@ -226,6 +227,7 @@ public class Game
         pile.count = 20;
         Box("wall", new Vector3(-2, 1, 0), new Vector3(0.5f, 3, 3)).tag = "Wall";
         Box("target", new Vector3(0, 1.5f, 12), new Vector3(2, 3, 0.5f));
+        events = Make("EventSystem", null, Vector3.zero).AddComponent<EventSystem>();
     }
 
     static GunData Gun(string name, float fireRate, PickupItem ammoType)
@@ -264,13 +266,27 @@ public class Game
         else Debug.Log("(" + name + " is not on the screen)");
     }
 
-    // one typed line: the touch or key, then the frames it takes; returns the screen
+    // Unity's EventSystem, made last: hands the typed touch or key to the scripts in the frame's Update
+    class EventSystem : MonoBehaviour
+    {
+        public Action touch;
+
+        void Update()
+        {
+            touch?.Invoke();
+            touch = null;
+        }
+    }
+
+    // one typed line: a touch or key in the next frame, or the frames of a wait; returns the screen
     public string Do(string line)
     {
         var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         float F(int i) => float.Parse(w[i], CultureInfo.InvariantCulture);
         int frames = 1;
-        try
+        if (w[0] == "wait" && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds))
+            frames = (int)Math.Round(seconds / FrameTime);
+        else events.touch = () =>
         {
             switch (w[0])
             {
@@ -299,18 +315,11 @@ public class Game
                 case "loot":
                     Tap(lootRows.GetChild(int.Parse(w[1]) - 1).GetComponent<Button>(), line);
                     break;
-                case "wait":
-                    frames = (int)Math.Round(F(1) / FrameTime);
-                    break;
                 default:
                     Tap(buttons[w[0]], line);
                     break;
             }
-        }
-        catch (Exception e)
-        {
-            Debug.LogError(e.GetType().Name + ": " + e.Message);
-        }
+        };
         for (int i = 0; i < frames; i++) Application.RunFrame(FrameTime);
         return Screen();
     }

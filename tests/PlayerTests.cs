@@ -45,7 +45,7 @@ public class PlayerTests
     public void JoystickWalksAtSpeedAndSlowerWhenCrouchedOrAiming()
     {
         var game = Play("move 0 100", "wait 1");
-        Assert.Equal(6.2f, game.player.transform.position.z, 1);
+        Assert.Equal(6, game.player.transform.position.z, 1);
         Assert.Equal("Walk", game.player.anim.runtimeAnimatorController.states.First(s => s.layer == 0 && game.player.anim.GetCurrentAnimatorStateInfo(0).IsName(s.name)).name);
         game.Do("release");
         var stopped = game.player.transform.position;
@@ -54,6 +54,7 @@ public class PlayerTests
         foreach (var slower in new[] { "crouch", "aim" })
         {
             game.Do(slower);
+            game.Do("wait 0.1");
             var from = game.player.transform.position.z;
             game.Do("move 0 100");
             game.Do("wait 1");
@@ -67,7 +68,7 @@ public class PlayerTests
     public void KeyboardAxisWalksWithoutTheJoystick()
     {
         var game = Play("axis Vertical 1", "wait 1");
-        Assert.Equal(6.2f, game.player.transform.position.z, 1);
+        Assert.Equal(6, game.player.transform.position.z, 1);
     }
 
     [Fact]
@@ -75,6 +76,7 @@ public class PlayerTests
     {
         var game = Play("look 80 0");
         Assert.Equal(800, game.normalCam.m_XAxis.Value, 1);
+        game.Do("wait 0.1");
         Assert.Equal(80, Camera.main.transform.eulerAngles.y, 1);
         game.Do("move 0 100");
         game.Do("wait 1");
@@ -100,7 +102,7 @@ public class PlayerTests
     [Fact]
     public void CrouchLowersBothCameraPointsAndJumpOnlyStandsUp()
     {
-        var game = Play("crouch");
+        var game = Play("crouch", "wait 0.1");
         Assert.Equal(1.1f, game.player.normalCamFollow.localPosition.y, 3);
         Assert.Equal(1.1f, game.player.aimCamFollow.localPosition.y, 3);
         game.Do("jump");
@@ -113,7 +115,7 @@ public class PlayerTests
     [Fact]
     public void JumpFacingAWallClimbsIt()
     {
-        var game = Play("look -9 0", "wait 1.5", "jump");
+        var game = Play("look -9 0", "wait 1.5", "jump", "wait 0.1");
         Assert.Equal(new Vector3(-1.55f, 0.2f, 0).ToString(), game.player.transform.position.ToString());
         Assert.Equal(270, game.player.transform.eulerAngles.y, 0);
         Assert.True(game.player.anim.GetCurrentAnimatorStateInfo(0).IsName("WallClimb"));

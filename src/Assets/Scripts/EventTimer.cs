@@ -25,5 +25,6 @@ public class EventTimer : MonoBehaviour {
         line.SetPosition(1, Vector3.zero);
     }
     public void selfDestroy(float time) {
+        Destroy(gameObject, time);
     }
 }
