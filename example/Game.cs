@@ -366,7 +366,7 @@ public class Game
         var t = player.transform;
         var renderers = Object.FindObjectsOfType<MeshRenderer>();
         var s = new StringBuilder();
-        s.AppendLine($"player \"{player.p_name}\" at {t.position} heading {t.eulerAngles.y:F0}, {(player.controller.isGrounded ? "on the ground" : "in the air")}, controller {OnOff(player.controller.enabled)}, local {OnOff(player.isLocalPlayer)}");
+        s.AppendLine($"player \"{player.p_name}\" at {t.position} heading {t.eulerAngles.y:F0}, {(player.controller.isGrounded ? "on the ground" : "in the air")}, controller {OnOff(player.controller.enabled)}, local {OnOff(player.isLocalPlayer)}, interactor {OnOff(player.GetComponentInChildren<playerInteractorer>().enabled)}");
         s.AppendLine($"  aiming {OnOff(player.aiming)}, crouched {OnOff(Private("crouched"))}, shooting {OnOff(player.shooting)}, reloading {OnOff(player.reloading)}, slot {player.curSlotNumber} (1: {player.slot1?.gunData.Name ?? "-"}, 2: {player.slot2?.gunData.Name ?? "-"})");
         s.AppendLine($"  animator {player.anim.runtimeAnimatorController.name}: {Anim(0)} | {Anim(1)}, weight {player.anim.GetLayerWeight(1):F2}");
         s.AppendLine($"camera: {Cam(normalCam)} | {Cam(aimCam)} | main at {Camera.main.transform.position} yaw {Camera.main.transform.eulerAngles.y:F0}");
