@@ -153,7 +153,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+        public string tag => gameObject.tag;
 
         public T GetComponent<T>()
         {
@@ -205,7 +205,7 @@ namespace UnityEngine
     public class Transform : Component
     {
         internal List<Transform> children = new List<Transform>();
-        public Transform parent { get; internal set; }
+        internal Transform parent;
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = new Vector3(1, 1, 1);
