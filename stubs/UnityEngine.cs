@@ -598,13 +598,14 @@ namespace UnityEngine
     public static class Physics
     {
         static IEnumerable<Collider> Boxes() => Object.FindObjectsOfType<Collider>().Where(c => c.enabled);
+        static (Vector3, Vector3) Bounds(Collider c) => (c.transform.position - c.transform.localScale / 2, c.transform.position + c.transform.localScale / 2);
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = default;
             foreach (var c in Boxes())
             {
-                Vector3 min = c.transform.position - c.transform.localScale / 2, max = c.transform.position + c.transform.localScale / 2;
+                var (min, max) = Bounds(c);
                 float near = float.NegativeInfinity, far = float.PositiveInfinity;
                 int axis = 0;
                 for (int i = 0; i < 3; i++)
@@ -644,7 +645,7 @@ namespace UnityEngine
             var hits = new List<RaycastHit>();
             foreach (var c in Boxes().Where(c => (layerMask & 1 << c.gameObject.layer) != 0))
             {
-                Vector3 min = c.transform.position - c.transform.localScale / 2, max = c.transform.position + c.transform.localScale / 2;
+                var (min, max) = Bounds(c);
                 for (int i = 0; i <= 20; i++)
                 {
                     var p = ray.origin + ray.direction * (maxDistance * i / 20);
