@@ -29,7 +29,6 @@ public class Game
     public Transform lootRows;
     public LineRenderer shotLine;
     public GunData m416, scar;
-    public PickupItem ammo;
     joystick moveStick;
     EventSystem events;
     cameraJoystick lookStick;
@@ -191,7 +190,7 @@ public class Game
         lineTimer._event = new UnityEvent();
         lineTimer._event.AddListener(() => lineTimer.resetLine(shotLine));
 
-        ammo = new PickupItem { name = "5.56mm", imgToShow = Icon("ammo556"), pickupSFX = Clip("ammoPickup") };
+        var ammo = new PickupItem { name = "5.56mm", imgToShow = Icon("ammo556"), pickupSFX = Clip("ammoPickup") };
         m416 = Gun("M416", 0.1f, ammo);
         scar = Gun("SCAR-L", 0.12f, ammo);
         player.weapons = new[] { m416, scar }.Select(g =>
@@ -219,12 +218,12 @@ public class Game
         // the world: loot near the player, a wall and a target
         Box("SCAR-L", new Vector3(0.6f, 0.1f, -0.6f), new Vector3(0.8f, 0.2f, 0.3f), LootLayer).AddComponent<weaponPickup>().gun = scar;
         Box("M416", new Vector3(-0.6f, 0.1f, -0.6f), new Vector3(0.8f, 0.2f, 0.3f), LootLayer).AddComponent<weaponPickup>().gun = m416;
-        var pile = Box("ammo", new Vector3(0.8f, 0.15f, 0.3f), new Vector3(0.3f, 0.3f, 0.3f), LootLayer).AddComponent<pickupObject>();
-        pile.item = ammo;
-        pile.count = 30;
-        pile = Box("ammo", new Vector3(-0.8f, 0.15f, 0.3f), new Vector3(0.3f, 0.3f, 0.3f), LootLayer).AddComponent<pickupObject>();
-        pile.item = ammo;
-        pile.count = 20;
+        foreach (var (x, count) in new[] { (0.8f, 30), (-0.8f, 20) })
+        {
+            var pile = Box("ammo", new Vector3(x, 0.15f, 0.3f), new Vector3(0.3f, 0.3f, 0.3f), LootLayer).AddComponent<pickupObject>();
+            pile.item = ammo;
+            pile.count = count;
+        }
         Box("wall", new Vector3(-2, 1, 0), new Vector3(0.5f, 3, 3)).tag = "Wall";
         Box("target", new Vector3(0, 1.5f, 12), new Vector3(2, 3, 0.5f));
         events = Make("EventSystem", null, Vector3.zero).AddComponent<EventSystem>();

@@ -134,7 +134,8 @@ public class LootAndWeaponTests
         Assert.Contains("log: sound: magOut", Screens(game, "reload", "wait 0.5"));
         Assert.False(gun.mag.activeSelf);
         Assert.True(Object.FindObjectOfType<playerAnimPropsManager>().fakeMagInHand.activeSelf);
-        Assert.True(game.m416.Equals(game.player.weapons[0].gunData) && game.player.weapons[0].mag.activeSelf);
+        Assert.Same(game.m416, game.player.weapons[0].gunData);
+        Assert.True(game.player.weapons[0].mag.activeSelf);
         game.Do("wait 0.4");
         Assert.Single(Object.FindObjectsOfType<Rigidbody>());
         Assert.Contains("log: sound: magIn", game.Do("wait 0.6"));

@@ -1,4 +1,3 @@
-using System.Linq;
 using Cinemachine;
 using Mirror;
 using UnityEngine;
@@ -46,7 +45,7 @@ public class PlayerTests
     {
         var game = Play("move 0 100", "wait 1");
         Assert.Equal(6, game.player.transform.position.z, 1);
-        Assert.Equal("Walk", game.player.anim.runtimeAnimatorController.states.First(s => s.layer == 0 && game.player.anim.GetCurrentAnimatorStateInfo(0).IsName(s.name)).name);
+        Assert.True(game.player.anim.GetCurrentAnimatorStateInfo(0).IsName("Walk"));
         game.Do("release");
         var stopped = game.player.transform.position;
         game.Do("wait 1");
