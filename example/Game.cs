@@ -28,7 +28,7 @@ public class Game
     public crosshair crosshair;
     public Transform lootRows;
     public LineRenderer shotLine;
-    public GunData m416, scar;
+    public GunData m416, scar, m16;
     joystick moveStick;
     EventSystem events;
     cameraJoystick lookStick;
@@ -57,7 +57,7 @@ public class Game
 
     static GameObject Box(string name, Vector3 position, Vector3 size, int layer = 0)
     {
-        var go = Make(name, null, position, typeof(Collider), typeof(MeshRenderer));
+        var go = Make(name, null, position, typeof(BoxCollider), typeof(MeshRenderer));
         go.transform.localScale = size;
         go.layer = layer;
         return go;
@@ -193,7 +193,8 @@ public class Game
         var ammo = new PickupItem { name = "5.56mm", imgToShow = Icon("ammo556"), pickupSFX = Clip("ammoPickup") };
         m416 = Gun("M416", 0.1f, ammo);
         scar = Gun("SCAR-L", 0.12f, ammo);
-        player.weapons = new[] { m416, scar }.Select(g =>
+        m16 = Gun("M16A4", 0.1f, ammo);
+        player.weapons = new[] { m416, scar, m16 }.Select(g =>
         {
             var w = Make(g.Name, hand, Vector3.zero, typeof(MeshRenderer), typeof(AudioSource)).AddComponent<weapon>();
             w.gunData = g;
@@ -218,6 +219,7 @@ public class Game
         // the world: loot near the player, a wall and a target
         Box("SCAR-L", new Vector3(0.6f, 0.1f, -0.6f), new Vector3(0.8f, 0.2f, 0.3f), LootLayer).AddComponent<weaponPickup>().gun = scar;
         Box("M416", new Vector3(-0.6f, 0.1f, -0.6f), new Vector3(0.8f, 0.2f, 0.3f), LootLayer).AddComponent<weaponPickup>().gun = m416;
+        Box("M16A4", new Vector3(0, 0.1f, -3.5f), new Vector3(0.8f, 0.2f, 0.3f), LootLayer).AddComponent<weaponPickup>().gun = m16;
         foreach (var (x, count) in new[] { (0.8f, 30), (-0.8f, 20) })
         {
             var pile = Box("ammo", new Vector3(x, 0.15f, 0.3f), new Vector3(0.3f, 0.3f, 0.3f), LootLayer).AddComponent<pickupObject>();

@@ -127,6 +127,9 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            // a required component is added first, when it is a component that can be made and is missing
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (r.type.IsSubclassOf(typeof(Component)) && !r.type.IsAbstract && !components.Any(r.type.IsInstanceOfType)) AddComponent(r.type);
             var c = (Component)Activator.CreateInstance(type);
             c.gameObject = this;
             components.Add(c);
@@ -661,7 +664,11 @@ namespace UnityEngine
         }
     }
 
-    public class Collider : Behaviour
+    public abstract class Collider : Behaviour
+    {
+    }
+
+    public class BoxCollider : Collider
     {
     }
 
@@ -861,7 +868,8 @@ namespace UnityEngine
 
     public class RequireComponent : Attribute
     {
-        public RequireComponent(Type requiredComponent) { }
+        public Type type;
+        public RequireComponent(Type requiredComponent) { type = requiredComponent; }
     }
 
     public class CreateAssetMenuAttribute : Attribute

@@ -54,6 +54,18 @@ public class LootAndWeaponTests
     }
 
     [Fact]
+    public void AGunPickedUpWithBothSlotsFullReplacesTheOneInHandOrSlotOne()
+    {
+        foreach (var hands in new[] { "wait 0.1", "slot 1" })
+        {
+            var game = PlayerTests.Play("loot 1", "wait 0.5", "loot 1", "wait 0.5", hands, "wait 1.5", "move 0 -100", "wait 0.5", "release", "wait 0.2", "loot 1");
+            Assert.Same(game.m16, game.player.slot1.gunData);
+            Assert.True(game.player.slot1.gameObject.activeSelf);
+            Assert.False(game.player.weapons[1].gameObject.activeSelf || game.player.weapons[1].weaponInBack.gameObject.activeSelf);
+        }
+    }
+
+    [Fact]
     public void InventoryToggleAndMoreItemsThanRowsLogsAnErrorAndChangesNothing()
     {
         var game = PlayerTests.Play("loot 3", "inventory");
@@ -175,6 +187,10 @@ public class LootAndWeaponTests
     {
         var screens = Screens(PlayerTests.Play(), "move 0 100", "wait 0.5");
         Assert.Contains("log: FOOTSTEP\nlog: sound: footstep", screens);
+        var bare = new GameObject("bare").AddComponent<characterAudioManager>();
+        bare.footSteps = new[] { new AudioClip { name = "step" } };
+        bare.playFootStep(null);
+        Assert.Equal("sound: step", Debug.log.Last());
     }
 
     [Fact]

@@ -700,21 +700,16 @@ public class PlayerController : NetworkBehaviour
         }
         else
         {
-            if (curSlotNumber == 1)
+            if (curSlotNumber == 1 || curSlotNumber == 0)
             {
+                slot1.weaponInBack.gameObject.SetActive(false);
                 slot1 = findWeaponObject(gun);
-                if (curSlotNumber == 0)
-                {
-                    StartCoroutine(_changeSlot(1, true));
-                }
+                StartCoroutine(_changeSlot(1, true));
             }
             else if (curSlotNumber == 2)
             {
                 slot2 = findWeaponObject(gun);
-                if (curSlotNumber == 0)
-                {
-                    StartCoroutine(_changeSlot(2, true));
-                }
+                StartCoroutine(_changeSlot(2, true));
             }
         }
 

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 
-[RequireComponent(typeof(AudioClip))]
+[RequireComponent(typeof(AudioSource))]
 public class characterAudioManager : MonoBehaviour
 {
     [SerializeField]public AudioClip[] footSteps;
