@@ -79,7 +79,7 @@ public class weapon : MonoBehaviour
             if (hit.collider != null)
             {
                 Debug.Log("SHOOT : " + hit.collider.name);
-                GameObject temp_decal = Instantiate(decal, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal));
+                Instantiate(decal, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal));
 
             }
             OnFire.Invoke();

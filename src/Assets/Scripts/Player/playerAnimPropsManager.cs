@@ -16,7 +16,7 @@ public class playerAnimPropsManager : MonoBehaviour
 
     public void dropMagInHand()
     {
-        GameObject _fakeMag = Instantiate(fakeMagInHand,fakeMagInHand.transform.position,fakeMagInHand.transform.rotation) as GameObject;
+        GameObject _fakeMag = Instantiate(fakeMagInHand,fakeMagInHand.transform.position,fakeMagInHand.transform.rotation);
         _fakeMag.AddComponent<Rigidbody>();
         _fakeMag.transform.GetChild(0).gameObject.AddComponent<MeshCollider>().convex=true;
         Destroy(_fakeMag,10);

@@ -26,9 +26,9 @@ public class playerInteractorer : MonoBehaviour
         lootPanel = cus.lootPanel;
         lootPanelToggleBtn = cus.lootPanelToggler;
         lootPanelToggleBtn.GetComponent<Button>().onClick.AddListener(togglePanel);
-        for(int i=0; i<((RectTransform) lootPanel.GetChild(0)).GetComponentsInChildren<Button>().Length; i++)
+        for(int i=0; i<lootPanel.GetChild(0).GetComponentsInChildren<Button>().Length; i++)
         {
-            Button btn = ((RectTransform) lootPanel.GetChild(0)).GetComponentsInChildren<Button>()[i];
+            Button btn = lootPanel.GetChild(0).GetComponentsInChildren<Button>()[i];
             
             int _i = i;
             

@@ -58,7 +58,7 @@ public class PlayerController : NetworkBehaviour
     
     [Header("Special Positions")]
     public float wallClimbAnimationTime = 0.7f;
-    public Vector2 wallClimbPositionDiffer = new Vector3(1, 2);
+    public Vector2 wallClimbPositionDiffer = new Vector2(1, 2);
     public float heightDiffer = 0.2f;
     private Vector3 lastHipsPos = Vector3.zero;
 
@@ -312,7 +312,7 @@ public class PlayerController : NetworkBehaviour
 
                     anim.SetFloat("rotatingSpeed",
                         Mathf.Lerp(anim.GetFloat("rotatingSpeed"),
-                            Mathf.Clamp((transform.eulerAngles.y - eulaa.y) / 1f, -0.9f, 0.9f), 1));
+                            Mathf.Clamp(transform.eulerAngles.y - eulaa.y, -0.9f, 0.9f), 1));
                 }
             }
 
