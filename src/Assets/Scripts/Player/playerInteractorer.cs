@@ -22,9 +22,9 @@ public class playerInteractorer : MonoBehaviour
 
     void Start()
     {
-        ControlCanvas cus = FindObjectOfType<ControlCanvas>();
-        lootPanel = cus.lootPanel;
-        lootPanelToggleBtn = cus.lootPanelToggler;
+        ControlCanvas controlCanvas = FindObjectOfType<ControlCanvas>();
+        lootPanel = controlCanvas.lootPanel;
+        lootPanelToggleBtn = controlCanvas.lootPanelToggler;
         lootPanelToggleBtn.GetComponent<Button>().onClick.AddListener(togglePanel);
         for(int i=0; i<lootPanel.GetChild(0).GetComponentsInChildren<Button>().Length; i++)
         {

@@ -79,8 +79,8 @@ public class PlayerController : NetworkBehaviour
     public Vector3 eulerAngles;
     public bool reloading;
     private bool climbingWall;
-    private bool check1;
-    private ControlCanvas _cc;
+    private bool wallClimbFinished;
+    private ControlCanvas controlCanvas;
     private bool pickingLoot;
 
     // Start is called before the first frame update
@@ -92,7 +92,7 @@ public class PlayerController : NetworkBehaviour
             return;
         }
 
-        _cc = FindObjectOfType<ControlCanvas>();
+        controlCanvas = FindObjectOfType<ControlCanvas>();
         CmdUpdateName();
         
         normalTargetDef = normalCamFollow.localPosition;
@@ -119,14 +119,14 @@ public class PlayerController : NetworkBehaviour
             aimCam.LookAt = aimCamFollow;
         }
 
-        weapon1Img = _cc.weapon1Img;
-        weapon2Img = _cc.weapon2Img;
+        weapon1Img = controlCanvas.weapon1Img;
+        weapon2Img = controlCanvas.weapon2Img;
 
         m_crosshair = FindObjectOfType<crosshair>();
 
         anim.runtimeAnimatorController = emptyHand;
         updateActiveGun();
-        inventory = _cc.inventory;
+        inventory = controlCanvas.inventory;
         lootList = new List<lootsListItem>();
         inventory.updateInventory(lootList);
     }
@@ -148,7 +148,7 @@ public class PlayerController : NetworkBehaviour
             return;
         }
         
-        _cc.debugTxt.text = (NetworkTime.rtt*1000).ToString("n0") + " ms";
+        controlCanvas.debugTxt.text = (NetworkTime.rtt*1000).ToString("n0") + " ms";
 
         eulerAngles = transform.eulerAngles;
         pickingLoot = anim.GetCurrentAnimatorStateInfo(1).IsName("Pickup");
@@ -298,7 +298,7 @@ public class PlayerController : NetworkBehaviour
                     var targetAngle = cam.eulerAngles.y;
                     float angle = Mathf.SmoothDampAngle(transform.eulerAngles.y, targetAngle,
                         ref turnSmoothVelocity, turnSmoothTime * 5);
-                    var eulaa = transform.eulerAngles;
+                    var eulerAnglesBefore = transform.eulerAngles;
                     if (aiming)
                     {
                         angle = cam.eulerAngles.y;
@@ -312,7 +312,7 @@ public class PlayerController : NetworkBehaviour
 
                     anim.SetFloat("rotatingSpeed",
                         Mathf.Lerp(anim.GetFloat("rotatingSpeed"),
-                            Mathf.Clamp(transform.eulerAngles.y - eulaa.y, -0.9f, 0.9f), 1));
+                            Mathf.Clamp(transform.eulerAngles.y - eulerAnglesBefore.y, -0.9f, 0.9f), 1));
                 }
             }
 
@@ -351,7 +351,7 @@ public class PlayerController : NetworkBehaviour
             aimToggle(false);
             if (anim.GetCurrentAnimatorStateInfo(0).normalizedTime > wallClimbAnimationTime)
             {
-                if (!check1)
+                if (!wallClimbFinished)
                 {
                     cineCam.LookAt = normalCamFollow;
                     cineCam.Follow = normalCamFollow;
@@ -359,12 +359,12 @@ public class PlayerController : NetworkBehaviour
                     anim.CrossFadeInFixedTime("Idle", 0.01f);
                     transform.position = lastHipsPos - new Vector3(0, 0.25f, 0f)  + new Vector3(0, heightDiffer);
                     controller.enabled = true;
-                    check1 = true;
+                    wallClimbFinished = true;
                 }
             }
             else
             {
-                check1 = false;
+                wallClimbFinished = false;
                 lastHipsPos = hips.position;
             }
         }
