@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// the jobs J9-J15, J18 and J19, through the example's scene and typed lines
+// loot, inventory, weapons, shooting, reloading, slot icons, sounds and timed events, through the example's scene and typed lines
 public class LootAndWeaponTests
 {
     static string Row(Transform rows, int i) =>

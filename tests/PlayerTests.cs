@@ -3,7 +3,7 @@ using Mirror;
 using UnityEngine;
 using Xunit;
 
-// the start's jobs J1-J8 and J16, through the example's scene and typed lines
+// joining, the dedicated server, moving, looking, jumping, crouching, wall climbing, aiming and the crosshair, through the example's scene and typed lines
 public class PlayerTests
 {
     public static Game Play(params string[] lines)
